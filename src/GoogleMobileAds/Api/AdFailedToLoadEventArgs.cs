@@ -1,0 +1,13 @@
+namespace GoogleMobileAds.Api
+{
+    using System;
+    using GoogleMobileAds.Common;
+
+    /// <summary>
+    /// Carries the message text when an ad fails to load.
+    /// </summary>
+    public class AdFailedToLoadEventArgs : EventArgs
+    {
+        public string Message { get; set; }
+    }
+}

@@ -1,0 +1,20 @@
+using UnityEngine;
+
+/// <summary>
+/// Serializable so entries can be edited in the inspector. source is filled at runtime.
+/// </summary>
+[System.Serializable()]
+public class Sound {
+
+	public string name;
+
+    public AudioClip clip;
+    
+    [Range(0f,1f)]
+    public float volume;
+    [Range(.1f,3f)]
+    public float pitch;
+
+    [HideInInspector]
+    public AudioSource source;
+}
