@@ -48,7 +48,7 @@ public class Enemy_Collisions : MonoBehaviour
                     GetComponentInParent<Enemy_Bouncer>().SpawnChildren();
                 }
             }
-            if (c_player.moveState == Dash.PlayerStates.Idle || c_player.moveState == Dash.PlayerStates.Moving)
+            if (c_player.moveState == Dash.PlayerStates.Standby || c_player.moveState == Dash.PlayerStates.Moving)
             {
                 parent.SetActive(false);
                 c_manager.playerLife -= c_manager.enemyDamage;
