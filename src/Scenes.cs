@@ -99,7 +99,7 @@ public static class Scenes
         Dash dash = player.AddComponent<Dash>();
         dash.player = player;
         dash.c_manager = manager;
-        player.AddComponent<Rigidbody2D>();
+        player.AddComponent<Rigidbody2D>().mass = 0.3f;
         player.AddComponent<BoxCollider2D>();
         GameObject render = Make("Player Render", player.transform);
         render.AddComponent<Animator>();

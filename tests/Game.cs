@@ -79,3 +79,19 @@ static class Game
     public static Manager Manager => UnityEngine.Object.FindObjectOfType<Manager>();
     public static int Count<T>() where T : Component => UnityEngine.Object.FindObjectsOfType<T>().Length;
 }
+
+static class Fight
+{
+    // Opens MainGame with no waves: turning the Spawner off and on ends its wave coroutine while onOff stays set.
+    public static Spawner Open()
+    {
+        Game.Boot("call Menu StartGame", "wait 0.02");
+        Spawner spawner = UnityEngine.Object.FindObjectOfType<Spawner>();
+        spawner.gameObject.SetActive(false);
+        spawner.gameObject.SetActive(true);
+        return spawner;
+    }
+
+    public static Dash Player => UnityEngine.Object.FindObjectOfType<Dash>();
+    public static Vector3 At => Game.Get<Transform>("Player").position;
+}

@@ -380,6 +380,7 @@ namespace UnityEngine
             }
             Starts();
             Each("Update");
+            foreach (Animator a in Object.FindObjectsOfType<Animator>()) a.Step();
             foreach (Job j in timers.ToArray())
                 if (j.due <= Time.time && timers.Contains(j))
                 {

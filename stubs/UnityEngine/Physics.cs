@@ -173,18 +173,23 @@ namespace UnityEngine
     {
         public RuntimeAnimatorController runtimeAnimatorController;
         Dictionary<string, bool> parameters;
+        string state;
 
         public void SetBool(string name, bool value) => (parameters ??= new Dictionary<string, bool>())[name] = value;
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) => new AnimatorStateInfo { state = state ?? runtimeAnimatorController?.entry };
 
-        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer)
+        // Each frame, after Update, the state follows the controller's transitions.
+        internal void Step()
         {
-            string state = runtimeAnimatorController?.entry;
             foreach (var t in runtimeAnimatorController?.transitions ?? new Dictionary<string, string>())
                 if (parameters != null && parameters.TryGetValue(t.Key, out bool on) && on) state = t.Value;
-            return new AnimatorStateInfo { state = state };
         }
 
-        void OnDisable() => parameters = null;
+        void OnDisable()
+        {
+            parameters = null;
+            state = null;
+        }
     }
 
     public enum ParticleSystemTriggerEventType { Enter }
