@@ -8,7 +8,15 @@ public class EnemyTests
     {
         spawner.transform.position = new Vector3(x, y, 1);
         spawn(spawner);
-        return Object.FindObjectsOfType<T>().OrderBy(c => Vector3.Distance(c.transform.position, new Vector3(x, y, 1))).First();
+        return Object.FindObjectsOfType<T>().OrderBy(c => Vector2.Distance(c.transform.position, new Vector3(x, y, 1))).First();
+    }
+
+    static Enemy_Mine DashIntoAMine(Spawner spawner)
+    {
+        Game.Run("swipe 800 200 800 600");
+        var mine = Spawned<Enemy_Mine>(spawner, 0, 0, s => s.SpawnMines());
+        Game.Run("wait 0.07");
+        return mine;
     }
 
     [Fact]
@@ -44,7 +52,7 @@ public class EnemyTests
         Enemy_Bouncer[] children = Object.FindObjectsOfType<Enemy_Bouncer>();
         Assert.Equal(2, children.Length);
         Assert.All(children, c => Assert.Equal(Enemy_Bouncer.BLevel.Level1, c.level));
-        Assert.All(children, c => Assert.InRange(Vector3.Distance(c.transform.position, new Vector3(0, 0, 1)), 0, 3));
+        Assert.All(children, c => Assert.InRange(Vector2.Distance(c.transform.position, new Vector3(0, 0, 1)), 0, 3));
     }
 
     [Fact]
@@ -94,14 +102,12 @@ public class EnemyTests
     public void DashingIntoAnEnemyKillsItAndTouchingItOtherwiseHurts()
     {
         Spawner spawner = Fight.Open();
-        Game.Run("swipe 800 200 800 600");
-        var mine = Spawned<Enemy_Mine>(spawner, 0, 0, s => s.SpawnMines());
-        Game.Run("wait 0.07");
+        Enemy_Mine mine = DashIntoAMine(spawner);
         Assert.True(Game.Sound("Hit").isPlaying);
         Assert.True(mine.GetComponentInChildren<Animator>().GetCurrentAnimatorStateInfo(0).IsName("Dead"));
         Assert.Equal(2, Game.Manager.scoreMulti);
         Assert.True(Fight.Player.dashAllow);
-        Assert.InRange(Vector3.Distance(Object.FindObjectOfType<ParticleSystem>().transform.position, mine.transform.position), 0, 1);
+        Assert.InRange(Vector2.Distance(Object.FindObjectOfType<ParticleSystem>().transform.position, mine.transform.position), 0, 1);
         Assert.True(mine.gameObject.activeSelf);
         Game.Run("wait 0.02");
         Assert.False(mine.gameObject.activeSelf);
@@ -122,10 +128,7 @@ public class EnemyTests
     [Fact]
     public void TheDeathParticlesFlyToThePlayerAndEachAddsLifeAndTheMultiplierToTheScore()
     {
-        Spawner spawner = Fight.Open();
-        Game.Run("swipe 800 200 800 600");
-        Spawned<Enemy_Mine>(spawner, 0, 0, s => s.SpawnMines());
-        Game.Run("wait 0.05");
+        DashIntoAMine(Fight.Open());
         float life = Game.Manager.playerLife = 50;
         Game.Run("wait 1");
         Assert.False(Object.FindObjectOfType<particleAttractorSpherical>());

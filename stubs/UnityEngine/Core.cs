@@ -328,7 +328,7 @@ namespace UnityEngine
         static Dictionary<string, Action> scenes;
         static string next;
         static double clock, fixedClock;
-        public const float FixedStep = 0.02f;
+        internal const float FixedStep = 0.02f;
         public static bool quit;
         public static string scene;
 

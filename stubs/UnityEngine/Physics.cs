@@ -215,7 +215,7 @@ namespace UnityEngine
             public void SetCollider(int index, Component collider) => system.triggerCollider = (Collider2D)collider;
         }
 
-        public float startLifetime = 3, startSpeed = 1;
+        const float Lifetime = 3, Speed = 1;
         int max = 10;
         bool triggerOn;
         Collider2D triggerCollider;
@@ -230,7 +230,7 @@ namespace UnityEngine
             particles = Enumerable.Range(0, max).Select(i =>
             {
                 var d = new Vector3(Random.Range(-1f, 1f), Random.Range(-1f, 1f));
-                return new Particle { position = transform.position + d * 0.5f, velocity = d * startSpeed, remainingLifetime = startLifetime };
+                return new Particle { position = transform.position + d * 0.5f, velocity = d * Speed, remainingLifetime = Lifetime };
             }).ToList();
         }
 
