@@ -106,12 +106,13 @@ namespace UnityEngine
                 b.position += b.velocity * Engine.FixedStep;
             }
             Collider2D[] all = Object.FindObjectsOfType<Collider2D>().Where(c => c.enabled).ToArray();
+            Rigidbody2D[] bodies = all.Select(c => c.attachedRigidbody).ToArray();
             var now = new HashSet<(Collider2D, Collider2D)>();
             for (int i = 0; i < all.Length; i++)
                 for (int k = i + 1; k < all.Length; k++)
                 {
                     Collider2D a = all[i], b = all[k];
-                    Rigidbody2D ra = a.attachedRigidbody, rb = b.attachedRigidbody;
+                    Rigidbody2D ra = bodies[i], rb = bodies[k];
                     int la = a.gameObject.layer, lb = b.gameObject.layer;
                     if (ra == rb || !(Dynamic(ra) || Dynamic(rb)) || ignored.Contains((Math.Min(la, lb), Math.Max(la, lb)))
                         || !a.live || !b.live || a.Distance(b).distance > 0) continue;
