@@ -184,11 +184,17 @@ namespace UnityEngine
         // Calls a method by name, as Unity calls the scripts' messages; a text argument is converted to the parameter's type.
         internal void Call(string method, object value = null)
         {
-            if (!methods.TryGetValue((GetType(), method), out MethodInfo m))
-                methods[(GetType(), method)] = m = GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            MethodInfo m = Method(method);
             if (m == null) return;
             object[] args = m.GetParameters().Select(p => value is string s ? Convert.ChangeType(s, p.ParameterType, CultureInfo.InvariantCulture) : value).ToArray();
             Engine.Try(() => m.Invoke(this, args));
+        }
+
+        internal MethodInfo Method(string name)
+        {
+            if (!methods.TryGetValue((GetType(), name), out MethodInfo m))
+                methods[(GetType(), name)] = m = GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            return m;
         }
     }
 
@@ -244,7 +250,7 @@ namespace UnityEngine
         {
             owner = this,
             name = method,
-            routine = (IEnumerator)GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(this, null)
+            routine = (IEnumerator)Method(method).Invoke(this, null)
         });
 
         public void StopCoroutine(string method) => Engine.routines.RemoveAll(j => j.owner == this && j.name == method);
