@@ -102,11 +102,15 @@ public class AdmobCode : MonoBehaviour
     }
 
     /// <summary>
-    /// An interstitial is used up once shown, so a new one is requested when it closes, ready for
-    /// the next ShowInterstitial.
+    /// An interstitial is used up once shown, so when it closes it is destroyed and a new one is
+    /// built and requested, ready for the next ShowInterstitial.
     /// </summary>
     private void OnInterstitialClosed(object sender, EventArgs args)
     {
+        m_InterstitialAd.Destroy();
+        m_InterstitialAd = new InterstitialAd(m_InterstitialAdId);
+        m_InterstitialAd.OnAdClosed += this.OnInterstitialClosed;
+        m_InterstitialAd.OnAdFailedToLoad += this.OnLoadFailI;
         LoadInterstitialAd();
     }
 

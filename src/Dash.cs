@@ -181,11 +181,11 @@ public class Dash : MonoBehaviour
 
     /// <summary>
     /// Releasing only stops if it matches the current button, so letting go of an old button
-    /// doesn't cancel a newer press.
+    /// doesn't cancel a newer press, and never during a dash, so the dash runs its course.
     /// </summary>
     public void ReleaseCheck(float Input)
     {
-        if (hInput == Input)
+        if (hInput == Input && moveState != PlayerStates.Dashing)
         {
             Move(0);
             moveState = PlayerStates.Standby;

@@ -101,9 +101,6 @@ public class Enemy_Flyer : MonoBehaviour
         {
             Vector3 targetPos = player.transform.position;
             Vector3 vectorToTarget = targetPos - transform.position;
-            // The aim vector is put in the player's local space, so a rotated player changes the
-            // aim.
-            vectorToTarget = player.transform.InverseTransformDirection(vectorToTarget);
             float angle = Mathf.Atan2(vectorToTarget.y, vectorToTarget.x) * Mathf.Rad2Deg;
             transform.rotation = Quaternion.AngleAxis(angle, Vector3.forward);
         } 

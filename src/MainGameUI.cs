@@ -159,13 +159,13 @@ public class MainGameUI : MonoBehaviour {
     public void UnpauseMusic()
     {
         GameObject source = GameObject.Find("TrackPlayer");
-        // Repeats UnPause until the source reports that it is playing.
-        do
+        // UnPause resumes a paused track; one that was stopped or has ended is played again.
+        Debug.Log(source.GetComponent<AudioSource>().isPlaying);
+        source.GetComponent<AudioSource>().UnPause();
+        Debug.Log(source.GetComponent<AudioSource>().isPlaying);
+        if (source.GetComponent<AudioSource>().isPlaying == false)
         {
-            Debug.Log(source.GetComponent<AudioSource>().isPlaying);
-            source.GetComponent<AudioSource>().UnPause();
-            Debug.Log(source.GetComponent<AudioSource>().isPlaying);
+            source.GetComponent<AudioSource>().Play();
         }
-        while (source.GetComponent<AudioSource>().isPlaying == false);       
     }     
 }

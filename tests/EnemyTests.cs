@@ -79,6 +79,12 @@ public class EnemyTests
         Assert.True(Fight.Player.dashAllow);
         Assert.True(Game.Sound("Hit").isPlaying);
         Assert.False(missile.gameObject.activeSelf);
+
+        Game.Get<Transform>("Player").rotation = Quaternion.Euler(0, 0, 90);
+        Game.Run("wait 0.02");
+        Vector3 toPlayer = Fight.At - flyer.transform.position;
+        toPlayer.z = 0;
+        Assert.InRange(Vector3.Dot(flyer.transform.right, toPlayer.normalized), 0.99f, 1.01f);
     }
 
     [Fact]

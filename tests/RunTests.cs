@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -44,10 +45,10 @@ public class RunTests
     [Fact]
     public void PauseStopsTimeShowsAnInterstitialAndPausesTheMusicUntilResumed()
     {
-        string output = Game.Boot("call Menu StartGame", "wait 0.5", "call HUD PauseGame").ToString();
+        var output = Game.Boot("call Menu StartGame", "wait 0.5", "call HUD PauseGame");
         Assert.Equal(0, Time.timeScale);
         Assert.True(Game.Shown("Pause screen"));
-        Assert.Contains("Ad shown: YOUR_INTERSTITIAL_AD_UNIT_ID", output);
+        Assert.Contains("Ad shown: YOUR_INTERSTITIAL_AD_UNIT_ID", output.ToString());
         Assert.False(Game.Music.isPlaying);
         float life = Game.Manager.playerLife;
         Game.Run("wait 1");
@@ -56,6 +57,8 @@ public class RunTests
         Assert.Equal(1, Time.timeScale);
         Assert.False(Game.Shown("Pause screen"));
         Assert.True(Game.Music.isPlaying);
+        Game.Run("call HUD PauseGame");
+        Assert.Equal(2, output.ToString().Split('\n').Count(line => line == "Ad shown: YOUR_INTERSTITIAL_AD_UNIT_ID"));
     }
 
     [Fact]

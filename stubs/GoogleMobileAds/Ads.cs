@@ -1,5 +1,6 @@
 // Stand-in for the Google Mobile Ads SDK, an ad service that is not rebuilt here: every load succeeds, Show and
 // Hide print one line naming the ad, a shown interstitial is closed and a shown rewarded video is watched to the end.
+// An interstitial is used up once shown: it loads and shows no more.
 using System;
 using GoogleMobileAds.Common;
 
@@ -51,14 +52,23 @@ namespace GoogleMobileAds.Api
 
     public class InterstitialAd : AdClient
     {
+        bool used;
         public InterstitialAd(string id) => this.id = id;
-        public void LoadAd(AdRequest request) => Loaded();
+
+        public void LoadAd(AdRequest request)
+        {
+            if (!used) Loaded();
+        }
 
         public void Show()
         {
+            if (used) return;
+            used = true;
             Print("shown");
             Closed();
         }
+
+        public void Destroy() => used = true;
     }
 
     public class RewardBasedVideoAd : AdClient
