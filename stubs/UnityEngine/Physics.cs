@@ -182,8 +182,9 @@ namespace UnityEngine
         // Each frame, after Update, the state follows the controller's transitions.
         internal void Step()
         {
-            foreach (var t in runtimeAnimatorController?.transitions ?? new Dictionary<string, string>())
-                if (parameters != null && parameters.TryGetValue(t.Key, out bool on) && on) state = t.Value;
+            if (runtimeAnimatorController == null || parameters == null) return;
+            foreach (var t in runtimeAnimatorController.transitions)
+                if (parameters.TryGetValue(t.Key, out bool on) && on) state = t.Value;
         }
 
         void OnDisable()
