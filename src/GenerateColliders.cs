@@ -42,25 +42,25 @@ public class GenerateColliders : MonoBehaviour {
                                    Camera.main.ScreenToWorldPoint(new Vector2(0f, Screen.height))) * 0.5f;
 
         // loop through the dictionary and add a component and a parent to each new colliderBox
-        foreach (var temp in boundaries)
+        foreach (var boundary in boundaries)
         {
             // add a box collider to the instantiated object in the dictionary loop
-            temp.Value.gameObject.AddComponent<BoxCollider2D>();
+            boundary.Value.gameObject.AddComponent<BoxCollider2D>();
             // rename the instantiated object based on its key
-            temp.Value.name = temp.Key + "Collider";
+            boundary.Value.name = boundary.Key + "Collider";
             // up main instaitiate position as the parent
-            temp.Value.parent = this.transform;
+            boundary.Value.parent = this.transform;
             // if the key is Left or right
-            if (temp.Key == "Left" || temp.Key == "Right")
+            if (boundary.Key == "Left" || boundary.Key == "Right")
             {
                 // set widthOfCollider to x so it's never more than it's value no matter
                 // what the screen resoltion
-                temp.Value.localScale = new Vector3(widthOfCollider, screenSize.y * 2f, widthOfCollider);
+                boundary.Value.localScale = new Vector3(widthOfCollider, screenSize.y * 2f, widthOfCollider);
 
                 // The side walls go on layer 8 and the top goes on layer 15, so physics layer
                 // rules can treat them differently.
-                temp.Value.gameObject.tag = "Solid";
-                temp.Value.gameObject.layer = 8;
+                boundary.Value.gameObject.tag = "Solid";
+                boundary.Value.gameObject.layer = 8;
             }
             else
             {
@@ -68,10 +68,10 @@ public class GenerateColliders : MonoBehaviour {
 
                 // set the placement of Top to be at x and y respectively, keeping it a fixed distance from
                 // from the size of the main cameras visible area
-                temp.Value.localScale = new Vector3(screenSize.x * 2f, widthOfCollider, widthOfCollider);
+                boundary.Value.localScale = new Vector3(screenSize.x * 2f, widthOfCollider, widthOfCollider);
 
-                temp.Value.gameObject.tag = "Solid";
-                temp.Value.gameObject.layer = 15;
+                boundary.Value.gameObject.tag = "Solid";
+                boundary.Value.gameObject.layer = 15;
 
             }
         }

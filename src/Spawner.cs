@@ -14,7 +14,7 @@ public class Spawner : MonoBehaviour {
     public GameObject p_missile;
     public GameObject p_player;
     List<GameObject> bouncerPool;
-    List<GameObject> minerPool;
+    List<GameObject> minePool;
     List<GameObject> flyerPool;
     List<GameObject> particlePool;
     List<GameObject> missilePool;
@@ -34,7 +34,7 @@ public class Spawner : MonoBehaviour {
     {
         dificuldade = 1;
         bouncerPool = new List<GameObject>();
-        minerPool = new List<GameObject>();
+        minePool = new List<GameObject>();
         flyerPool = new List<GameObject>();
         particlePool = new List<GameObject>();
         missilePool = new List<GameObject>();
@@ -153,7 +153,7 @@ public class Spawner : MonoBehaviour {
     {
         GameObject mine = Instantiate(p_mine);
         mine.SetActive(false);
-        minerPool.Add(mine);
+        minePool.Add(mine);
         mine.transform.SetParent(GameObject.Find("Manager").transform);
     }
 
@@ -186,7 +186,7 @@ public class Spawner : MonoBehaviour {
     /// </summary>
     public void SpawnBalls(int level)
     {        
-        bool bol = true;
+        bool noneFree = true;
         for (int i = 0; i < bouncerPool.Count; i++)
         {
             if (bouncerPool[i].activeInHierarchy == false)
@@ -207,11 +207,11 @@ public class Spawner : MonoBehaviour {
                 }               
                 
                 bouncerPool[i].SetActive(true);                
-                bol = false;
+                noneFree = false;
                 break;
             }            
         }
-        if (bol)
+        if (noneFree)
         {            
             CreateBall();
             SpawnBalls(level);
@@ -220,18 +220,18 @@ public class Spawner : MonoBehaviour {
 
     public void SpawnMines()
     {
-        bool bol = true;
-        for (int i = 0; i < minerPool.Count; i++)
+        bool noneFree = true;
+        for (int i = 0; i < minePool.Count; i++)
         {
-            if (minerPool[i].activeInHierarchy == false)
+            if (minePool[i].activeInHierarchy == false)
             {
-                minerPool[i].transform.position = this.transform.position;
-                minerPool[i].SetActive(true);
-                bol = false;
+                minePool[i].transform.position = this.transform.position;
+                minePool[i].SetActive(true);
+                noneFree = false;
                 break;
             }
         }
-        if (bol)
+        if (noneFree)
         {
             CreateMines();
             SpawnMines();
@@ -240,7 +240,7 @@ public class Spawner : MonoBehaviour {
 
     public void SpawnFlyers(int level)
     {
-        bool bol = true;
+        bool noneFree = true;
         for (int i = 0; i < flyerPool.Count; i++)
         {
             if (flyerPool[i].activeInHierarchy == false)
@@ -270,11 +270,11 @@ public class Spawner : MonoBehaviour {
                         flyerPool[i].GetComponent<Enemy_Flyer>().level = Enemy_Flyer.FLevel.Level3;
                 }
                 flyerPool[i].SetActive(true);
-                bol = false;
+                noneFree = false;
                 break;
             }
         }
-        if (bol)
+        if (noneFree)
         {
             CreateFlyers();
             SpawnFlyers(level);
@@ -287,18 +287,18 @@ public class Spawner : MonoBehaviour {
     /// </summary>
     public void SpawnDeathParticles(Vector2 coor)
     {
-        bool bol = true;
+        bool noneFree = true;
         for (int i = 0; i < particlePool.Count; i++)
         {
             if (particlePool[i].activeInHierarchy == false)
             {
                 particlePool[i].transform.position = new Vector3(coor.x, coor.y, 1f);
                 particlePool[i].SetActive(true);
-                bol = false;
+                noneFree = false;
                 break;
             }
         }
-        if (bol)
+        if (noneFree)
         {
             CreateDeathParticles();
             SpawnDeathParticles(coor);
@@ -307,7 +307,7 @@ public class Spawner : MonoBehaviour {
 
     public void SpawnMissile(Vector2 coor, Quaternion rot)
     {
-        bool bol = true;
+        bool noneFree = true;
         for (int i = 0; i < missilePool.Count; i++)
         {
             if (missilePool[i].activeInHierarchy == false)
@@ -315,11 +315,11 @@ public class Spawner : MonoBehaviour {
                 missilePool[i].transform.position = new Vector3(coor.x, coor.y, 1f);
                 missilePool[i].transform.rotation = rot;
                 missilePool[i].SetActive(true);
-                bol = false;
+                noneFree = false;
                 break;
             }
         }
-        if (bol)
+        if (noneFree)
         {
             CreateMissile();
             SpawnMissile(coor, rot);
