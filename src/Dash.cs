@@ -170,9 +170,9 @@ public class Dash : MonoBehaviour
     }
 
     #region MOBILE INPUT
-    public void MovimentoHorizontal(float Input)
+    public void MovimentoHorizontal(float button)
     {
-        hInput = Input;
+        hInput = button;
         if (moveState == PlayerStates.Standby)
         {
             moveState = PlayerStates.Moving;
@@ -183,9 +183,9 @@ public class Dash : MonoBehaviour
     /// Releasing only stops if it matches the current button, so letting go of an old button
     /// doesn't cancel a newer press, and never during a dash, so the dash runs its course.
     /// </summary>
-    public void ReleaseCheck(float Input)
+    public void ReleaseCheck(float button)
     {
-        if (hInput == Input && moveState != PlayerStates.Dashing)
+        if (hInput == button && moveState != PlayerStates.Dashing)
         {
             Move(0);
             moveState = PlayerStates.Standby;
