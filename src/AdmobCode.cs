@@ -90,8 +90,7 @@ public class AdmobCode : MonoBehaviour
     {
         AdRequest.Builder builder = new AdRequest.Builder();
         builder.AddKeyword("game");
-        AdRequest ad = builder.Build();
-        return ad;
+        return builder.Build();
     }
 
     #region CALLBACKS

@@ -31,7 +31,7 @@ public class DummyCode : MonoBehaviour
                 FindObjectOfType<AudioManager>().Play ("Hit");
                 parent.GetComponent<Rigidbody2D>().velocity = Vector2.zero;
 
-                c_manager.spawnerCode.SpawnDeathParticles(transform.gameObject.transform.position);
+                c_manager.spawnerCode.SpawnDeathParticles(transform.position);
 
                 parent.SetActive(false);
                 c_player.dashAllow = true;

@@ -148,7 +148,7 @@ public class Enemy_Bouncer : MonoBehaviour
             float y = transform.position.y;
 
             // Moves the shared Spawner to this ball so both Level1 children appear here.
-            c_spawner.gameObject.transform.position = new Vector3(x, y, 1); //Pega as informaçoes da bola pai pra spawnar as bolas filhas no lugar certo
+            c_spawner.transform.position = new Vector3(x, y, 1); //Pega as informaçoes da bola pai pra spawnar as bolas filhas no lugar certo
             c_spawner.SpawnBalls(1); // 1 -> Level1
             c_spawner.SpawnBalls(1);
         }

@@ -41,7 +41,7 @@ public class Enemy_Collisions : MonoBehaviour
                 // A kill lets the player dash again.
                 c_player.dashAllow = true;
                 c_manager.scoreMulti += 1;
-                c_manager.spawnerCode.SpawnDeathParticles(gameObject.transform.position);
+                c_manager.spawnerCode.SpawnDeathParticles(transform.position);
                 // Both names are checked because spawned instances carry the "(Clone)" suffix.
                 if (transform.parent.name == "Bouncer" || transform.parent.name == "Bouncer(Clone)")
                 {

@@ -62,7 +62,7 @@ public class Enemy_Flyer : MonoBehaviour
             GetComponentInChildren<SpriteRenderer>().sprite = l_flySprites[1];
             fireRate = 2f;
         }
-        player = GameObject.FindGameObjectWithTag("Player").gameObject;
+        player = GameObject.FindGameObjectWithTag("Player");
         transform.rotation = Quaternion.identity;
         corotineStarted = false;
         aim = false;

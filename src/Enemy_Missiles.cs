@@ -22,7 +22,7 @@ public class Enemy_Missiles : MonoBehaviour
     void OnEnable()
     {
         parent = transform.parent.gameObject;
-        player = GameObject.FindGameObjectWithTag("Player").gameObject;
+        player = GameObject.FindGameObjectWithTag("Player");
         // Impulse along the parent's right axis, so the spawn rotation sets the flight direction.
         GetComponentInParent<Rigidbody2D>().AddForce(parent.transform.right * speed, ForceMode2D.Impulse); // Aplica movimento no missil
     }

@@ -90,7 +90,6 @@ public class particleAttractorSpherical : MonoBehaviour
 
         for (int i = 0; i < numberEnter; i++)
         {
-            ParticleSystem.Particle P = enter[i];
             // Each collected particle adds one life and the current multiplier to the score.
             c_manager.playerLife++;
             c_manager.Score += c_manager.scoreMulti;
