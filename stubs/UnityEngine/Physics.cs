@@ -20,7 +20,7 @@ namespace UnityEngine
             set => transform.position = new Vector3(value.x, value.y, transform.position.z);
         }
 
-        public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force) =>
+        public void AddForce(Vector2 force, ForceMode2D mode) =>
             velocity += force / mass * (mode == ForceMode2D.Impulse ? 1 : Engine.FixedStep);
 
         // A body leaves the simulation when its object is turned off, so a pooled object comes back at rest.
@@ -90,11 +90,7 @@ namespace UnityEngine
         static readonly HashSet<(int, int)> ignored = new HashSet<(int, int)>();
         static HashSet<(Collider2D, Collider2D)> touching = new HashSet<(Collider2D, Collider2D)>();
 
-        public static void IgnoreLayerCollision(int a, int b, bool ignore = true)
-        {
-            if (ignore) ignored.Add((Math.Min(a, b), Math.Max(a, b)));
-            else ignored.Remove((Math.Min(a, b), Math.Max(a, b)));
-        }
+        public static void IgnoreLayerCollision(int a, int b) => ignored.Add((Math.Min(a, b), Math.Max(a, b)));
 
         static bool Dynamic(Rigidbody2D body) => body != null && !body.isKinematic;
 
